@@ -25,7 +25,7 @@ namespace EscaliWeightScale
     {
         /// <summary>
         /// Null until Start runs and again after Stop; Timer_Tick dereferences it, so the timer
-        /// must be stopped whenever this is null.
+        /// must be stopped and dropped whenever this is null.
         /// </summary>
         ReadScale scale = null;
 
@@ -64,6 +64,9 @@ namespace EscaliWeightScale
             scale = null;
             if (Clock != null)
                 Clock.Stop();
+            // Dropped too: Stop can run inside a tick's DoEvents, and that tick then skips the
+            // scale, as it is no longer sent by Clock.
+            Clock = null;
             // Clearing the text also clears the "Discovered Weight." guard checked on each tick.
             lblStatusMessage.Text = "";
         }

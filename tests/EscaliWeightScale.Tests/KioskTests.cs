@@ -104,7 +104,10 @@ namespace EscaliWeightScale.Tests
                 Assert.Equal("", form.Controls["lblWeight"].Text);
                 Assert.Equal("81.87", LastItemOfKioskUser().Element("kg").Value);
 
+                // A tick already running when Stop is pressed (Stop runs inside its DoEvents) goes on after it.
+                object clock = typeof(Form1).GetField("Clock", Hidden).GetValue(form);
                 ((Button)form.Controls["btnStopReading"]).PerformClick();
+                form.Timer_Tick(clock, EventArgs.Empty);
                 Assert.Equal("", status.Text);
                 Assert.False(((SerialPort)scale.GetType().GetField("port", Hidden).GetValue(scale)).IsOpen);
             }
