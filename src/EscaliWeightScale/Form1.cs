@@ -48,6 +48,9 @@ namespace EscaliWeightScale
             // connection.
             if (scale == null)
                 scale = new ReadScale(lblWeight);
+            // A timer left from an earlier Start is stopped, so only one timer ticks.
+            if (Clock != null)
+                Clock.Stop();
             Clock = new Timer();
             // The four-second test below runs only on ticks, so a reading is acted on between four
             // and five seconds after its last change.
@@ -135,11 +138,11 @@ namespace EscaliWeightScale
                 lblStatusMessage.ForeColor = System.Drawing.Color.LightGreen;
                 lblStatusMessage.Text = "Successfully sent " + lblWeight.Text + " to HealthVault at " + DateTime.Now.ToString("h:mm tt");
             }
-            catch (Exception err)
+            catch (Exception)
             {
+                // Shown, not rethrown: an exception leaving a click or tick handler ends the kiosk.
                 lblStatusMessage.ForeColor = System.Drawing.Color.Red;
                 lblStatusMessage.Text = "Error trying to send to HealthVault";
-                throw err;
             }
         }
     }

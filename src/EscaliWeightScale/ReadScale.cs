@@ -48,7 +48,7 @@ namespace EscaliWeightScale
         void port_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             byte[] buf = new byte[port.BytesToRead];
-            port.Read(buf, 0, port.BytesToRead);
+            port.Read(buf, 0, buf.Length);
             buffer.AddRange(buf);
 
                 while (buffer.Count > 11)
@@ -73,7 +73,8 @@ namespace EscaliWeightScale
                     }
                 }
             
-            if (line.Count == 11)
+            // Only a line that ends in a carriage return is a reading.
+            if (line.Count == 11 && line[line.Count - 1] == (byte)13)
             {
                 Weight = Encoding.ASCII.GetString(line.GetRange(0, 4).ToArray());
                 Console.WriteLine(Weight);
@@ -95,6 +96,7 @@ namespace EscaliWeightScale
                     catch (FormatException e2)
                     {
                         Console.WriteLine("FORMAT Exception" + e2.Message + "\n\n" + e2.StackTrace);
+                        return;
                     }
                 }
 

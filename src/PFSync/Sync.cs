@@ -203,6 +203,7 @@ namespace PFSync{
         if(reader.Read() && IdSync <= 0)
           id_sync = int.Parse(reader["ReturnInt"].ToString());
        
+        reader.Close();
         cF.Connection.Close();
       }     
       

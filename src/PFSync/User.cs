@@ -167,6 +167,7 @@ namespace PFSync{
         if(reader.Read() && IdUser <= 0)
           id_user = int.Parse(reader["ReturnInt"].ToString());
        
+        reader.Close();
         cF.Connection.Close();
       }     
       

@@ -43,6 +43,8 @@ namespace EscaliWeightScale.Tests
                 Feed(scale, "1805000001\r");
                 Assert.Equal(new[] { "180.5", "180.5" }, new[] { label.Text, scale.Weight });
                 Assert.NotEqual(DateTime.MinValue, scale.lastTimeUpdated);
+                Feed(scale, "2000000001 ");
+                Assert.Equal("180.5", label.Text);
                 Feed(scale, "1?\05000001\r");
                 Assert.Equal(new[] { "199.5", "199.5" }, new[] { label.Text, scale.Weight });
             }
@@ -79,7 +81,7 @@ namespace EscaliWeightScale.Tests
                         item.Element("display").Attribute("units").Value, item.Element("display").Attribute("units-code").Value, item.Element("note").Value });
 
                 form.Controls["lblWeight"].Text = "";
-                Assert.Throws<FormatException>(() => ((Button)form.Controls["btnSendHV"]).PerformClick());
+                ((Button)form.Controls["btnSendHV"]).PerformClick();
                 Assert.Equal("Error trying to send to HealthVault", status.Text);
                 Assert.Equal(Color.Red, status.ForeColor);
             }
@@ -104,8 +106,26 @@ namespace EscaliWeightScale.Tests
                 Assert.Equal("", form.Controls["lblWeight"].Text);
                 Assert.Equal("81.87", LastItemOfKioskUser().Element("kg").Value);
 
-                // A tick already running when Stop is pressed (Stop runs inside its DoEvents) goes on after it.
+                // A settled weight whose upload fails is shown as an error and cleared.
                 object clock = typeof(Form1).GetField("Clock", Hidden).GetValue(form);
+                User user = new User(4);
+                string record = user.RecordIdHV;
+                user.RecordIdHV = "";
+                user.save();
+                try
+                {
+                    form.Controls["lblWeight"].Text = "180.5";
+                    ((ReadScale)scale).lastTimeUpdated = DateTime.Now.AddSeconds(-5);
+                    form.Timer_Tick(clock, EventArgs.Empty);
+                    Assert.Equal(new[] { "Error trying to send to HealthVault", "" }, new[] { status.Text, form.Controls["lblWeight"].Text });
+                }
+                finally
+                {
+                    user.RecordIdHV = record;
+                    user.save();
+                }
+
+                // A tick already running when Stop is pressed (Stop runs inside its DoEvents) goes on after it.
                 ((Button)form.Controls["btnStopReading"]).PerformClick();
                 form.Timer_Tick(clock, EventArgs.Empty);
                 Assert.Equal("", status.Text);
