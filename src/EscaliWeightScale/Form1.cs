@@ -85,34 +85,32 @@ namespace EscaliWeightScale
             Application.DoEvents();
             if (sender == Clock)
             {
+                // DateTime.MinValue marks that no change is waiting to be sent.
+                if (scale.lastTimeUpdated != DateTime.MinValue)
                 {
-                    // DateTime.MinValue marks that no change is waiting to be sent.
-                    if (scale.lastTimeUpdated != DateTime.MinValue)
+                    // Keeps the discovered message from being replaced by the listening
+                    // message.
+                    if (!lblStatusMessage.Text.Equals("Discovered Weight."))
                     {
-                        // Keeps the discovered message from being replaced by the listening
-                        // message.
-                        if (!lblStatusMessage.Text.Equals("Discovered Weight."))
+                        lblStatusMessage.ForeColor = System.Drawing.Color.Gold;
+                        lblStatusMessage.Text = "Listening for Weight Changes";
+                        lblStatusMessage.Refresh();
+                    }                        
+                    if ((DateTime.Now - scale.lastTimeUpdated).TotalSeconds > 4)
+                    {                            
+                        // Blank or zero readings are never uploaded.
+                        if (!lblWeight.Text.Trim().Equals(string.Empty) && double.Parse(lblWeight.Text) > 0)
                         {
-                            lblStatusMessage.ForeColor = System.Drawing.Color.Gold;
-                            lblStatusMessage.Text = "Listening for Weight Changes";
+                            lblStatusMessage.ForeColor = System.Drawing.Color.Green;
+                            lblStatusMessage.Text = "Discovered Weight.";
                             lblStatusMessage.Refresh();
-                        }                        
-                        if ((DateTime.Now - scale.lastTimeUpdated).TotalSeconds > 4)
-                        {                            
-                            // Blank or zero readings are never uploaded.
-                            if (!lblWeight.Text.Trim().Equals(string.Empty) && double.Parse(lblWeight.Text) > 0)
-                            {
-                                lblStatusMessage.ForeColor = System.Drawing.Color.Green;
-                                lblStatusMessage.Text = "Discovered Weight.";
-                                lblStatusMessage.Refresh();
-                                // Reset before sending, so later ticks do not upload the same
-                                // reading again.
-                                scale.lastTimeUpdated = DateTime.MinValue;
-                                btnSendHV_Click(sender, eArgs);
-                                // Cleared only after the upload, because the upload reads its
-                                // weight from this label.
-                                lblWeight.Text = "";
-                            }
+                            // Reset before sending, so later ticks do not upload the same
+                            // reading again.
+                            scale.lastTimeUpdated = DateTime.MinValue;
+                            btnSendHV_Click(sender, eArgs);
+                            // Cleared only after the upload, because the upload reads its
+                            // weight from this label.
+                            lblWeight.Text = "";
                         }
                     }
                 }
@@ -125,16 +123,16 @@ namespace EscaliWeightScale
             {
                 User user = new User(4);
                 Guid guidApplicationId = new Guid(System.Configuration.ConfigurationSettings.AppSettings.Get("ApplicationId"));
-                String healthServiceUrl = System.Configuration.ConfigurationSettings.AppSettings.Get("HealthServiceUrl"); ;
+                String healthServiceUrl = System.Configuration.ConfigurationSettings.AppSettings.Get("HealthServiceUrl");
                 OfflineWebApplicationConnection appConnection = new OfflineWebApplicationConnection(guidApplicationId, healthServiceUrl, new Guid(user.PersonIdHV));
                 appConnection.Authenticate();
                 // The label holds pounds, which are stored as the display value. Kilograms are
                 // that value times 0.45359237, rounded to two places: 180 lb gives 81.6466…,
                 // stored as 81.65.
-                Weight py = new Weight(new Microsoft.Health.ItemTypes.HealthServiceDateTime(DateTime.Now), new WeightValue(Math.Round((double)(double.Parse(lblWeight.Text) * 0.45359237), 2), new DisplayValue(double.Parse(lblWeight.Text), "pounds", "lb")));
+                Weight weight = new Weight(new Microsoft.Health.ItemTypes.HealthServiceDateTime(DateTime.Now), new WeightValue(Math.Round(double.Parse(lblWeight.Text) * 0.45359237, 2), new DisplayValue(double.Parse(lblWeight.Text), "pounds", "lb")));
                 Microsoft.Health.HealthRecordAccessor acc = new Microsoft.Health.HealthRecordAccessor(appConnection, new Guid(user.RecordIdHV));
-                py.CommonData.Note = "Sent from Escali Scale";
-                acc.NewItem(py);
+                weight.CommonData.Note = "Sent from Escali Scale";
+                acc.NewItem(weight);
                 lblStatusMessage.ForeColor = System.Drawing.Color.LightGreen;
                 lblStatusMessage.Text = "Successfully sent " + lblWeight.Text + " to HealthVault at " + DateTime.Now.ToString("h:mm tt");
             }
