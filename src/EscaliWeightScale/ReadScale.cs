@@ -56,7 +56,7 @@ namespace EscaliWeightScale
                     line = buffer.GetRange(0, 11);
                     buffer = buffer.GetRange(11, buffer.Count - 11);
                     // process line
-                    if (line[line.Count - 1] == (byte)13)
+                    if (line[line.Count - 1] == 13)
                     {
                         linesRead.Add(line);
                     }
@@ -67,14 +67,14 @@ namespace EscaliWeightScale
                     line = buffer.GetRange(0, 11);
                     buffer = new List<byte>();
                     // process line
-                    if (line[line.Count - 1] == (byte)13)
+                    if (line[line.Count - 1] == 13)
                     {
                         linesRead.Add(line);
                     }
                 }
             
             // Only a line that ends in a carriage return is a reading.
-            if (line.Count == 11 && line[line.Count - 1] == (byte)13)
+            if (line.Count == 11 && line[line.Count - 1] == 13)
             {
                 Weight = Encoding.ASCII.GetString(line.GetRange(0, 4).ToArray());
                 Console.WriteLine(Weight);
@@ -85,7 +85,7 @@ namespace EscaliWeightScale
                     Console.WriteLine("AFTER REPLACE:" + Weight);
                 }
 
-                if ((line[9] & 0x01) == (byte)1)//pounds conversion
+                if ((line[9] & 0x01) == 1)//pounds conversion
                 {
                     try
                     {
