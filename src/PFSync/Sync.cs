@@ -113,30 +113,30 @@ namespace PFSync{
         Database dbWorkingDatabase = DatabaseFactory.CreateDatabase("pfsync_Connection");
         string sCommand= "SELECT * from sync WHERE id_sync=@id_sync";
 
-        DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
-        dbWorkingDatabase.AddInParameter(cmdCustomer, "@id_sync", System.Data.DbType.Int32, id);
+        DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+        dbWorkingDatabase.AddInParameter(command, "@id_sync", System.Data.DbType.Int32, id);
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         if (reader.Read()){
           ProcessRecord(reader);
         }
         reader.Close();  
-        cmdCustomer.Connection.Close();
+        command.Connection.Close();
       }
 
       public static List<Sync> RestoreAll(){
         Database dbWorkingDatabase = DatabaseFactory.CreateDatabase("pfsync_Connection");
         string sCommand= "SELECT * from sync";
 
-        DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+        DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         List<Sync> aList = new System.Collections.Generic.List<Sync>();
         while (reader.Read()){
           aList.Add(new Sync(reader));
         }
         reader.Close();  
-        cmdCustomer.Connection.Close();
+        command.Connection.Close();
 
         return aList;
       }
@@ -144,16 +144,16 @@ namespace PFSync{
         Database dbWorkingDatabase = DatabaseFactory.CreateDatabase("pfsync_Connection");
         string sCommand= "SELECT * from sync where id_user = @id_user";
 
-        DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
-        dbWorkingDatabase.AddInParameter(cmdCustomer, "@id_user", System.Data.DbType.Int32, id_user);
+        DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+        dbWorkingDatabase.AddInParameter(command, "@id_user", System.Data.DbType.Int32, id_user);
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         List<Sync> aList = new System.Collections.Generic.List<Sync>();
         while (reader.Read()){
           aList.Add(new Sync(reader));
         }
         reader.Close();  
-        cmdCustomer.Connection.Close();
+        command.Connection.Close();
 
         return aList;
       }    
@@ -165,12 +165,12 @@ namespace PFSync{
           
           string sCommand= "DELETE from sync WHERE id_sync=@id_sync";
 
-          DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
-          dbWorkingDatabase.AddInParameter(cmdCustomer, "@id_sync", System.Data.DbType.Int32, id_sync);
+          DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+          dbWorkingDatabase.AddInParameter(command, "@id_sync", System.Data.DbType.Int32, id_sync);
 
-          System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+          System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
           reader.Close();  
-          cmdCustomer.Connection.Close();
+          command.Connection.Close();
         }
         id_sync=System.Int32.MinValue ;
         id_user=System.Int32.MinValue ;
@@ -184,27 +184,27 @@ namespace PFSync{
         string insertSQL= "set nocount on; INSERT INTO sync(id_user, sync_time, sync_items_h_v, sync_items_p_f) VALUES (@id_user, @sync_time, @sync_items_h_v, @sync_items_p_f); select @@IDENTITY as ReturnInt";
         string updateSQL= "UPDATE sync SET id_user=@id_user, sync_time=@sync_time, sync_items_h_v=@sync_items_h_v, sync_items_p_f=@sync_items_p_f WHERE id_sync=@id_sync";
 
-        DbCommand cF;
+        DbCommand command;
         string xSQL =string.Empty;
         if(IdSync > 0)
             xSQL = updateSQL;
         else
             xSQL = insertSQL;
         
-        cF = dbWorkingDatabase.GetSqlStringCommand(xSQL); 
-        dbWorkingDatabase.AddInParameter(cF, "@id_sync", System.Data.DbType.Int32, IdSync);
-        dbWorkingDatabase.AddInParameter(cF, "@id_user", System.Data.DbType.Int32, IdUser);
-        dbWorkingDatabase.AddInParameter(cF, "@sync_time", System.Data.DbType.DateTime, SyncTime);
-        dbWorkingDatabase.AddInParameter(cF, "@sync_items_h_v", System.Data.DbType.AnsiString, SyncItemsHV);
-        dbWorkingDatabase.AddInParameter(cF, "@sync_items_p_f", System.Data.DbType.AnsiString, SyncItemsPF);
-        dbWorkingDatabase.AddOutParameter(cF, "ReturnInt", System.Data.DbType.Int32, 50);
+        command = dbWorkingDatabase.GetSqlStringCommand(xSQL); 
+        dbWorkingDatabase.AddInParameter(command, "@id_sync", System.Data.DbType.Int32, IdSync);
+        dbWorkingDatabase.AddInParameter(command, "@id_user", System.Data.DbType.Int32, IdUser);
+        dbWorkingDatabase.AddInParameter(command, "@sync_time", System.Data.DbType.DateTime, SyncTime);
+        dbWorkingDatabase.AddInParameter(command, "@sync_items_h_v", System.Data.DbType.AnsiString, SyncItemsHV);
+        dbWorkingDatabase.AddInParameter(command, "@sync_items_p_f", System.Data.DbType.AnsiString, SyncItemsPF);
+        dbWorkingDatabase.AddOutParameter(command, "ReturnInt", System.Data.DbType.Int32, 50);
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cF);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         if(reader.Read() && IdSync <= 0)
           id_sync = int.Parse(reader["ReturnInt"].ToString());
        
         reader.Close();
-        cF.Connection.Close();
+        command.Connection.Close();
       }     
       
     }

@@ -95,30 +95,30 @@ namespace PFSync{
         Database dbWorkingDatabase = DatabaseFactory.CreateDatabase("pfsync_Connection");
         string sCommand= "SELECT * from [user] WHERE id_user=@id_user";
 
-        DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
-        dbWorkingDatabase.AddInParameter(cmdCustomer, "@id_user", System.Data.DbType.Int32, id);
+        DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+        dbWorkingDatabase.AddInParameter(command, "@id_user", System.Data.DbType.Int32, id);
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         if (reader.Read()){
           ProcessRecord(reader);
         }
         reader.Close();  
-        cmdCustomer.Connection.Close();
+        command.Connection.Close();
       }
 
       public static List<User> RestoreAll(){
         Database dbWorkingDatabase = DatabaseFactory.CreateDatabase("pfsync_Connection");
         string sCommand= "SELECT * from [user]";
 
-        DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+        DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         List<User> aList = new System.Collections.Generic.List<User>();
         while (reader.Read()){
           aList.Add(new User(reader));
         }
         reader.Close();  
-        cmdCustomer.Connection.Close();
+        command.Connection.Close();
 
         return aList;
       }
@@ -131,12 +131,12 @@ namespace PFSync{
           
           string sCommand= "DELETE from [user] WHERE id_user=@id_user";
 
-          DbCommand cmdCustomer = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
-          dbWorkingDatabase.AddInParameter(cmdCustomer, "@id_user", System.Data.DbType.Int32, id_user);
+          DbCommand command = dbWorkingDatabase.GetSqlStringCommand(sCommand); 
+          dbWorkingDatabase.AddInParameter(command, "@id_user", System.Data.DbType.Int32, id_user);
 
-          System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cmdCustomer);
+          System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
           reader.Close();  
-          cmdCustomer.Connection.Close();
+          command.Connection.Close();
         }
         id_user=System.Int32.MinValue ;
         person_id_h_v= System.String.Empty ;
@@ -149,26 +149,26 @@ namespace PFSync{
         string insertSQL= "set nocount on; INSERT INTO [user] (person_id_h_v, record_id_h_v, patient_id_p_f) VALUES (@person_id_h_v, @record_id_h_v, @patient_id_p_f); select @@IDENTITY as ReturnInt";
         string updateSQL= "UPDATE [user] SET person_id_h_v=@person_id_h_v, record_id_h_v=@record_id_h_v, patient_id_p_f=@patient_id_p_f WHERE id_user=@id_user";
 
-        DbCommand cF;
+        DbCommand command;
         string xSQL =string.Empty;
         if(IdUser > 0)
             xSQL = updateSQL;
         else
             xSQL = insertSQL;
         
-        cF = dbWorkingDatabase.GetSqlStringCommand(xSQL); 
-        dbWorkingDatabase.AddInParameter(cF, "@id_user", System.Data.DbType.Int32, IdUser);
-        dbWorkingDatabase.AddInParameter(cF, "@person_id_h_v", System.Data.DbType.AnsiString, PersonIdHV);
-        dbWorkingDatabase.AddInParameter(cF, "@record_id_h_v", System.Data.DbType.AnsiString, RecordIdHV);
-        dbWorkingDatabase.AddInParameter(cF, "@patient_id_p_f", System.Data.DbType.AnsiString, PatientIdPF);
-        dbWorkingDatabase.AddOutParameter(cF, "ReturnInt", System.Data.DbType.Int32, 50);
+        command = dbWorkingDatabase.GetSqlStringCommand(xSQL); 
+        dbWorkingDatabase.AddInParameter(command, "@id_user", System.Data.DbType.Int32, IdUser);
+        dbWorkingDatabase.AddInParameter(command, "@person_id_h_v", System.Data.DbType.AnsiString, PersonIdHV);
+        dbWorkingDatabase.AddInParameter(command, "@record_id_h_v", System.Data.DbType.AnsiString, RecordIdHV);
+        dbWorkingDatabase.AddInParameter(command, "@patient_id_p_f", System.Data.DbType.AnsiString, PatientIdPF);
+        dbWorkingDatabase.AddOutParameter(command, "ReturnInt", System.Data.DbType.Int32, 50);
 
-        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(cF);
+        System.Data.IDataReader reader = dbWorkingDatabase.ExecuteReader(command);
         if(reader.Read() && IdUser <= 0)
           id_user = int.Parse(reader["ReturnInt"].ToString());
        
         reader.Close();
-        cF.Connection.Close();
+        command.Connection.Close();
       }     
       
     }
